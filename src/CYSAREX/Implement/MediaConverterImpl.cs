@@ -1,0 +1,57 @@
+using System.Threading.Tasks;
+using CYSAREX.Foundation;
+
+namespace CYSAREX.Implement
+{
+    public class MediaConverterImpl : IMediaConverter
+    {
+        private Task progressTask;
+        private bool stopFlag;
+
+        public MediaConverterImpl()
+        {
+            progressTask = null;
+            stopFlag = false;
+        }
+        public virtual event ProgressEventHandler ProgressEvent;
+        /// <summary>
+        /// Copies the delegate to a local first, so a handler removed on another thread between the
+        /// null check and the call cannot cause a null invocation.
+        /// </summary>
+        protected virtual void raise_ProgressEvent(double value0)
+        {
+            ProgressEventHandler _dele = null;
+            _dele = this.ProgressEvent;
+            if ((_dele != null))
+            {
+                _dele(value0);
+            }
+        }
+
+        public virtual int Stop()
+        {
+            stopFlag = true;
+            int _value = 0;
+            int desid = Module1.stopconver();
+            _value = desid;
+            return _value;
+        }
+
+        private void OnProgress()
+        {
+            // Polls about every 5 ms until Stop sets the flag; native progress above 90 is capped
+            // at 90, then 100 is reported once after the loop ends.
+            while (!stopFlag)
+            {
+                int curProgress = Module1.getcurprocess();
+                if (curProgress > 90)
+                {
+                    curProgress = 90;
+                }
+                raise_ProgressEvent(curProgress);
+                System.Threading.Thread.Sleep(5);
+            }
+            raise_ProgressEvent(100);
+        }
+    }
+}
