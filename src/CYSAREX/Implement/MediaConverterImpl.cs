@@ -28,6 +28,21 @@ namespace CYSAREX.Implement
             }
         }
 
+        public virtual int Init(string path)
+        {
+            return Module1.initconver(path);
+        }
+
+        public virtual int Convert(string source, string target)
+        {
+            stopFlag = false;
+            progressTask = Task.Run(OnProgress);
+            int nRet = Module1.startconver(source, target);
+            stopFlag = true;
+            progressTask.Wait();
+            return nRet;
+        }
+
         public virtual int Stop()
         {
             stopFlag = true;

@@ -6,12 +6,9 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using CYSAREX.Framework.Core;
 using CYSAREX.Foundation;
-using CYSAREX.Model.Core;
 using libts.service.ios;
 using libts;
 using libts.client;
-using CYSAREX.Model.Core.Device;
-using compat;
 
 namespace CYSAREX.Implement
 {
@@ -61,6 +58,11 @@ namespace CYSAREX.Implement
          * The dispatch message delegate.
          **/
         private DispatchMessageDelegate m_pDispatchMessageDelegate;
+
+        /**
+         * The dispatch message callback that native code calls.
+         **/
+        private unsafe void* m_pfnDispatchMessageCallback;
 
         /**
          * The device manager implementation.
@@ -428,11 +430,10 @@ namespace CYSAREX.Implement
             m_pFactory = null;
             m_pSystemContext = null;
             m_pCrashCallback = null;
-            // This stays null until assigned, and a helper created while it is null receives null.
-            m_pfnDispatchMessageCallback = null;
-
             m_EventAggregator = eventAggregator;
-            m_pDispatchMessageDelegate = null;
+            m_pDispatchMessageDelegate = new DispatchMessageDelegate(DispatchMessage);
+            m_hDispatchMessageDelegateHandle = GCHandle.Alloc(m_pDispatchMessageDelegate);
+            m_pfnDispatchMessageCallback = (void*)Marshal.GetFunctionPointerForDelegate(m_pDispatchMessageDelegate);
             m_pDeviceManager = null;
             m_pDeviceManagerLock = new Mutex();
             m_pPackageManager = null;
@@ -518,6 +519,23 @@ namespace CYSAREX.Implement
         #endregion
 
         #region dispose
+        private void _dealloc_()
+        {
+            m_pDisposeLock.WaitOne();
+            try
+            {
+                m_bDisposed = 1;
+            }
+            finally
+            {
+                m_pDisposeLock.ReleaseMutex();
+            }
+            if (m_hDispatchMessageDelegateHandle.IsAllocated)
+            {
+                m_hDispatchMessageDelegateHandle.Free();
+            }
+        }
+
         /// <summary>
         /// Teardown goes through _dealloc_ only on an explicit dispose, and a false flag does
         /// nothing.

@@ -1,0 +1,4 @@
+namespace CYSAREX.Foundation
+{
+    public delegate void ProgressEventHandler(double value);
+}

@@ -1,0 +1,6 @@
+namespace CYSAREX.Foundation
+{
+    public interface iTunesBackupDecrypter
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using CYSAREX.Foundation;
+
+namespace CYSAREX.Implement
+{
+    public class BackupEditorManagerImpl : IBackupEditor
+    {
+        public BackupEditorManagerImpl()
+        {
+        }
+    }
+}
