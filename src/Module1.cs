@@ -47,6 +47,8 @@ public static class Module1
             process.BeginErrorReadLine();
             process.WaitForExit();
             m_pProcess = null;
+            // No conversion runs now: the next one starts from 0, not from this one's percent.
+            m_nProgress = 0;
             return process.ExitCode;
         }
     }
