@@ -37,7 +37,6 @@ public static class Module1
         info.RedirectStandardInput = true;
         info.RedirectStandardError = true;
         m_dDuration = 0;
-        m_nProgress = 0;
         using (Process process = new Process())
         {
             process.StartInfo = info;
