@@ -18,13 +18,12 @@ namespace CYSAREX.Implement
         /// Copies the delegate to a local first, so a handler removed on another thread between the
         /// null check and the call cannot cause a null invocation.
         /// </summary>
-        protected virtual void raise_ProgressEvent(double value0)
+        protected virtual void RaiseProgressEvent(double progress)
         {
-            ProgressEventHandler _dele = null;
-            _dele = this.ProgressEvent;
-            if ((_dele != null))
+            ProgressEventHandler handler = this.ProgressEvent;
+            if (handler != null)
             {
-                _dele(value0);
+                handler(progress);
             }
         }
 
@@ -46,10 +45,7 @@ namespace CYSAREX.Implement
         public virtual int Stop()
         {
             stopFlag = true;
-            int _value = 0;
-            int desid = Module1.stopconver();
-            _value = desid;
-            return _value;
+            return Module1.stopconver();
         }
 
         private void OnProgress()
@@ -63,10 +59,10 @@ namespace CYSAREX.Implement
                 {
                     curProgress = 90;
                 }
-                raise_ProgressEvent(curProgress);
+                RaiseProgressEvent(curProgress);
                 System.Threading.Thread.Sleep(5);
             }
-            raise_ProgressEvent(100);
+            RaiseProgressEvent(100);
         }
     }
 }
