@@ -29,14 +29,14 @@ namespace CYSAREX.Implement
 
         public virtual int Init(string path)
         {
-            return Module1.initconver(path);
+            return ConverterModule.initconver(path);
         }
 
         public virtual int Convert(string source, string target)
         {
             stopFlag = false;
             progressTask = Task.Run(OnProgress);
-            int nRet = Module1.startconver(source, target);
+            int nRet = ConverterModule.startconver(source, target);
             stopFlag = true;
             progressTask.Wait();
             return nRet;
@@ -45,7 +45,7 @@ namespace CYSAREX.Implement
         public virtual int Stop()
         {
             stopFlag = true;
-            return Module1.stopconver();
+            return ConverterModule.stopconver();
         }
 
         private void OnProgress()
@@ -54,7 +54,7 @@ namespace CYSAREX.Implement
             // at 90, then 100 is reported once after the loop ends.
             while (!stopFlag)
             {
-                int curProgress = Module1.getcurprocess();
+                int curProgress = ConverterModule.getcurprogress();
                 if (curProgress > 90)
                 {
                     curProgress = 90;

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 /// The converter module: runs the converter program and reads its progress from the program's
 /// error output.
 /// </summary>
-public static class Module1
+public static class ConverterModule
 {
     private static string m_strConverterPath;
     private static Process m_pProcess;
@@ -55,7 +55,7 @@ public static class Module1
     /// <summary>
     /// The percent of the running conversion.
     /// </summary>
-    public static int getcurprocess()
+    public static int getcurprogress()
     {
         return m_nProgress;
     }
