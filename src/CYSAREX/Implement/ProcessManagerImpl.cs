@@ -18,7 +18,7 @@ namespace CYSAREX.Implement
         [return:MarshalAs(UnmanagedType.U1)]
         public static bool Create(string applicationName, string commandLine, string currentDirectory, Int32 creationFlags, [MarshalAs(UnmanagedType.U1)] bool showWindow, Int32 dwMilliseconds)
         {
-            bool s = false;
+            bool bRet = false;
             ProcessStartInfo info = new ProcessStartInfo(applicationName, commandLine ?? "");
             info.UseShellExecute = false;
             info.CreateNoWindow = !showWindow;
@@ -30,7 +30,7 @@ namespace CYSAREX.Implement
             {
                 using (Process process = Process.Start(info))
                 {
-                    s = true;
+                    bRet = true;
                     // 0: no wait; -1: until the program ends.
                     if (dwMilliseconds != 0)
                     {
@@ -42,7 +42,7 @@ namespace CYSAREX.Implement
             {
                 // No such program.
             }
-            return s;
+            return bRet;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -70,13 +70,13 @@ namespace CYSAREX.Implement
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool Terminate(Int32 processID, Int32 exitCode)
         {
-            bool s = false;
+            bool bRet = false;
             try
             {
                 using (Process process = Process.GetProcessById(processID))
                 {
                     process.Kill();
-                    s = true;
+                    bRet = true;
                 }
             }
             catch (ArgumentException)
@@ -87,13 +87,13 @@ namespace CYSAREX.Implement
             {
                 // The process has already ended.
             }
-            return s;
+            return bRet;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool Terminate(string processName, Int32 exitCode)
         {
-            bool s = false;
+            bool bRet = false;
             foreach (Process process in Process.GetProcessesByName(processName))
             {
                 using (process)
@@ -101,7 +101,7 @@ namespace CYSAREX.Implement
                     try
                     {
                         process.Kill();
-                        s = true;
+                        bRet = true;
                     }
                     catch (InvalidOperationException)
                     {
@@ -109,7 +109,7 @@ namespace CYSAREX.Implement
                     }
                 }
             }
-            return s;
+            return bRet;
         }
     }
 }
