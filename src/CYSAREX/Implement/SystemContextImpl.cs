@@ -199,7 +199,7 @@ namespace CYSAREX.Implement
         private Mutex m_iTunesDecrypterLock;
 
         /**
-         * The iTuensEnvFitManager
+         * The iTunes env fit manager.
          */
         private iTunesEnvManager m_iTunesEnvFitManager;
         private Mutex m_iTunesEnvFitManagerLock;
