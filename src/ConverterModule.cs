@@ -28,6 +28,8 @@ public static class ConverterModule
     /// </summary>
     public static int startconver(string source, string target)
     {
+        // A new conversion starts from 0, not from the last one's percent.
+        m_nProgress = 0;
         ProcessStartInfo info = new ProcessStartInfo(m_strConverterPath);
         info.ArgumentList.Add("-y");
         info.ArgumentList.Add("-i");
@@ -46,8 +48,6 @@ public static class ConverterModule
             process.BeginErrorReadLine();
             process.WaitForExit();
             m_pProcess = null;
-            // No conversion runs now: the next one starts from 0, not from this one's percent.
-            m_nProgress = 0;
             return process.ExitCode;
         }
     }
