@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using CYSAREX.Implement;
 using Xunit;
@@ -63,6 +64,7 @@ namespace CYSAREX.Tests
             Assert.True(new FileInfo(target).Length > 0);
             Assert.Equal(100, m_Progress[m_Progress.Count - 1]);
             Assert.All(m_Progress.GetRange(0, m_Progress.Count - 1), value => Assert.InRange(value, 0, 90));
+            Assert.Equal(m_Progress.OrderBy(value => value), m_Progress);
         }
 
         [Fact]
