@@ -28,7 +28,8 @@ public static class ConverterModule
     /// </summary>
     public static int startconver(string source, string target)
     {
-        // A new conversion starts from 0, not from the last one's percent.
+        // A new conversion starts from 0, not from the last one's duration and percent.
+        m_dDuration = 0;
         m_nProgress = 0;
         ProcessStartInfo info = new ProcessStartInfo(m_strConverterPath);
         info.ArgumentList.Add("-y");
@@ -38,7 +39,6 @@ public static class ConverterModule
         info.UseShellExecute = false;
         info.RedirectStandardInput = true;
         info.RedirectStandardError = true;
-        m_dDuration = 0;
         using (Process process = new Process())
         {
             process.StartInfo = info;
